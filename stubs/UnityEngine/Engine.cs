@@ -110,7 +110,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Scripts() =>
             objects.Where(o => o.activeInHierarchy && !o.dying).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
-        static bool Live(Component c) => c.gameObject.activeInHierarchy && !c.gameObject.dying;
+        internal static bool Live(Component c) => c.gameObject.activeInHierarchy && !c.gameObject.dying;
 
         internal static void Doom(GameObject o)
         {

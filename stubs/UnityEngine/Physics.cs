@@ -24,7 +24,7 @@ namespace UnityEngine
         public bool enabled = true, isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
-        internal bool Live => enabled && gameObject.activeInHierarchy && !gameObject.dying;
+        internal bool Live => enabled && Engine.Live(this);
 
         internal bool Overlaps(Collider other)
         {
@@ -61,7 +61,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in Object.FindObjectsOfType<Collider>().Where(c => c.Live && (layerMask & 1 << c.gameObject.layer) != 0))
             {
-                Vector3 low = c.transform.position - Collider.Abs(c.transform.lossyScale) / 2, high = c.transform.position + Collider.Abs(c.transform.lossyScale) / 2;
+                Vector3 half = Collider.Abs(c.transform.lossyScale) / 2, low = c.transform.position - half, high = c.transform.position + half;
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;
                 int face = -1;
                 for (int axis = 0; axis < 3; axis++)
