@@ -57,6 +57,7 @@ public class ButtonFeatures : MonoBehaviour
 
 	IEnumerator FadeToNextLevel(int levelToLoad)//const, means level index, -1 means exit
 	{
+		isFading = true;
 
 		// Timescale is restored so the fade, which advances by deltaTime, still runs when called
 		// from the paused menu.
@@ -67,10 +68,11 @@ public class ButtonFeatures : MonoBehaviour
 			yield return null;
 		}
 
-		// Index -1 is reserved for quitting; the LoadLevel call below still runs after Quit.
+		// Index -1 is reserved for quitting; nothing is loaded after Quit.
 		if(levelToLoad == -1)
 		{
 			Application.Quit();
+			yield break;
 		}
 
 		Application.LoadLevel(levelToLoad);

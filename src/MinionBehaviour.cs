@@ -74,12 +74,12 @@ public class MinionBehaviour : MonoBehaviour
 		if(rBody.velocity.magnitude < 0.5f)
 		{
 			Vector3 dir = (MouseInput.waypoint.transform.position - transform.position);
-			rBody.AddForceAtPosition(dir.normalized * moveForce / 2 * Time.fixedDeltaTime, transform.position + Vector3.up, ForceMode.Impulse);
+			rBody.AddForceAtPosition(dir.normalized * moveForce / 2 * Time.deltaTime, transform.position + Vector3.up, ForceMode.Impulse);
 			return;
 		}
 
 		Vector3 direction = (MouseInput.waypoint.transform.position - transform.position);
-		rBody.AddForceAtPosition(direction.normalized * moveForce * Time.fixedDeltaTime, transform.position + Vector3.up);
+		rBody.AddForceAtPosition(direction.normalized * moveForce * Time.deltaTime, transform.position + Vector3.up);
 
 	}
 

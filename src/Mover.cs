@@ -150,7 +150,7 @@ public class Mover : MonoBehaviour {
 			transform.Rotate (rotationAxis, rotationAmount);
 			// Seeds the counter so the first swing stops at rotationDegree overall, not a full
 			// rotationDegree beyond the start offset.
-			rotatedAngles = rotationAmount;
+			rotatedAngles = Mathf.Abs (rotationAmount);
 		}
 		// Waiting Times
 		rotWaiting.Setup ();
@@ -243,9 +243,14 @@ public class Mover : MonoBehaviour {
 	}
 
 	void DoRotation () {
+		// Waiting
+		if (Time.time < rotWaiting.timer) {
+			return;
+		}
+
 		// Rotates in local space at speedIngoing backwards or speedOutgoing forwards, in degrees
-		// per second.
-		transform.Rotate (rotationAxis, (rotReversed ? -1 * rotSpeeds.speedIngoing : 1 * rotSpeeds.speedOutgoing) * Time.deltaTime);
+		// per second, toward the side that rotationDegree's sign names.
+		transform.Rotate (rotationAxis, Mathf.Sign (rotationDegree) * (rotReversed ? -1 * rotSpeeds.speedIngoing : 1 * rotSpeeds.speedOutgoing) * Time.deltaTime);
 
 		Quaternion closestPoint = rotReversed ? endRotation : originalRotation;
 		Quaternion furthestPoint = rotReversed ? originalRotation : endRotation;
@@ -270,8 +275,8 @@ public class Mover : MonoBehaviour {
 				break;
 			}
 
+			rotWaiting.timer = Time.time + (rotReversed ? rotWaiting.waitTimeEnd : rotWaiting.waitTimeBeginning);	// update waiting time end	
 		}
-		rotWaiting.timer = Time.time + (moveReversed ? rotWaiting.waitTimeEnd : rotWaiting.waitTimeBeginning);	// update waiting time end	
 	}
 
 	void OnDrawGizmosSelected () {		// draws a red line in the scene view to show its route

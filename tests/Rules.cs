@@ -61,9 +61,10 @@ public class Rules
     }
 
     [Theory]
-    [InlineData(global::Mover.rotationStyles.pingPong, 135)]
-    [InlineData(global::Mover.rotationStyles.continuous, 45)]
-    public void PastItsDegreesARotatingMoverTurnsBackOrStartsOver(global::Mover.rotationStyles style, float degrees)
+    [InlineData(global::Mover.rotationStyles.pingPong, 0, 135)]
+    [InlineData(global::Mover.rotationStyles.continuous, 0, 45)]
+    [InlineData(global::Mover.rotationStyles.pingPong, 0.5f, 180)]
+    public void PastItsDegreesARotatingMoverTurnsBackOrStartsOver(global::Mover.rotationStyles style, float waitAtEnd, float degrees)
     {
         Mover mover = Mover(new List<(string end, float time)>());
         mover.moveStyle = global::Mover.movementStyles.none;
@@ -71,6 +72,7 @@ public class Rules
         mover.rotationAxis = Vector3.up;
         mover.rotationDegree = 180;
         mover.rotSpeeds.speedBoth = 180;
+        mover.rotWaiting = new global::Mover.waitSettings { waitStyle = global::Mover.waitingStyles.atEnd, waitTimeEnd = waitAtEnd };
         Do("wait 1.25");
         Assert.InRange(mover.transform.rotation.eulerAngles.y, degrees - 5, degrees + 5);
     }

@@ -116,6 +116,7 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
         public static float Abs(float f) => Math.Abs(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float InverseLerp(float a, float b, float value) => a == b ? 0 : Math.Clamp((value - a) / (b - a), 0, 1);
     }
 
