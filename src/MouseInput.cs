@@ -60,7 +60,7 @@ public class MouseInput : MonoBehaviour
 		Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, desiredVec + shakeVec, Time.deltaTime * 10);
 	}
 
-	bool ShootCharles()
+	bool IsOverLevelBounds()
 	{
 		Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
 		// Casts straight from the desired camera spot to test whether it still lies above the
@@ -106,7 +106,7 @@ public class MouseInput : MonoBehaviour
 	void ScrollCamera(Vector3 dir)
 	{
 		desiredVec += dir.normalized * cameraScrollSpeed * Time.deltaTime;
-		if(!ShootCharles())
+		if(!IsOverLevelBounds())
 		{
 			// Off the bounds, x and z go back to the last valid spot; height is kept so zoom is
 			// unaffected.
@@ -127,13 +127,13 @@ public class MouseInput : MonoBehaviour
 			actualVertLimits = new Vector2(cameraVertLimit.x + rayHit.transform.position.y, cameraVertLimit.y + rayHit.transform.position.y);
 		}
 
-		float viewPortInputAxis = Input.GetAxis("Mouse ScrollWheel");
-		if(desiredVec.y > actualVertLimits.x  && viewPortInputAxis > 0.01f)
+		float scrollWheelAxis = Input.GetAxis("Mouse ScrollWheel");
+		if(desiredVec.y > actualVertLimits.x  && scrollWheelAxis > 0.01f)
 		{
 			zDirection += new Vector3(0, -1, 0);
 		}
 		
-		else if (desiredVec.y < actualVertLimits.y && viewPortInputAxis < -0.01f)
+		else if (desiredVec.y < actualVertLimits.y && scrollWheelAxis < -0.01f)
 		{
 			zDirection += new Vector3(0, 1, 0);
 		}

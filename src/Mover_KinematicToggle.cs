@@ -27,19 +27,19 @@ public class Mover_KinematicToggle : MonoBehaviour {
 
 		switch (triggerWhen) {
 		case TriggerEvents.OnBeginningReached:
-			moverScript.OnBeginningReached.Add (TriggerParticles);
+			moverScript.OnBeginningReached.Add (SetKinematicState);
 			break;
 		case TriggerEvents.OnEndReached:
-			moverScript.OnEndReached.Add (TriggerParticles);
+			moverScript.OnEndReached.Add (SetKinematicState);
 			break;
 		case TriggerEvents.Both:
-			moverScript.OnBeginningReached.Add (TriggerParticles);
-			moverScript.OnEndReached.Add (TriggerParticles);
+			moverScript.OnBeginningReached.Add (SetKinematicState);
+			moverScript.OnEndReached.Add (SetKinematicState);
 			break;
 		}
 	}
 
-	void TriggerParticles () {
+	void SetKinematicState () {
 		// Sets the state rather than toggling it, so firing again at the same end changes nothing.
 		rBody.isKinematic = kinematicState;
 	}

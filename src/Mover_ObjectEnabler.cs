@@ -33,20 +33,20 @@ public class Mover_ObjectEnabler : MonoBehaviour
         switch (triggerWhen)
         {
             case TriggerEvents.OnBeginningReached:
-                moverScript.OnBeginningReached.Add(TriggerParticles);
+                moverScript.OnBeginningReached.Add(SetObjectState);
                 break;
             case TriggerEvents.OnEndReached:
-                moverScript.OnEndReached.Add(TriggerParticles);
+                moverScript.OnEndReached.Add(SetObjectState);
                 break;
             // With Both the same method is added to both lists, so it runs at each end.
             case TriggerEvents.Both:
-                moverScript.OnBeginningReached.Add(TriggerParticles);
-                moverScript.OnEndReached.Add(TriggerParticles);
+                moverScript.OnBeginningReached.Add(SetObjectState);
+                moverScript.OnEndReached.Add(SetObjectState);
                 break;
         }
     }
 
-    void TriggerParticles()
+    void SetObjectState()
     {
         // Once the target is inactive, a later call with the same state has no visible effect.
         gameObjectToEnable.SetActive(gameObjectState);
