@@ -149,8 +149,7 @@ public class GameManager : MonoBehaviour
 	void UpdateSheepCount()
 	{
 		if(sheepCountGUI == null) { return; }
-		Text text = sheepCountGUI.transform.Find("Count").GetComponent<Text>();
-		text.text = string.Empty + sheepCount;
+		sheepCountGUI.transform.Find("Count").GetComponent<Text>().text = string.Empty + sheepCount;
 
 	}
 
@@ -295,7 +294,7 @@ public class GameManager : MonoBehaviour
 	{
 		// Score is out of 100 for saving every sheep in the level, floored; e.g. 2 of 3 saved
 		// gives 66.
-		return Mathf.FloorToInt((((float)100/(float)totalSheepInLevel) * (float)sheepSaved));
+		return Mathf.FloorToInt(100f / totalSheepInLevel * sheepSaved);
 	}
 
 	IEnumerator RotateThumb()

@@ -76,7 +76,6 @@ public class MinionDeath : MonoBehaviour
 			Destroy(gameObject);
 		}
 
-		float fadeTime = duration;
 		float alpha = 1;
 		float progress = 0;
 		Renderer rend = GetComponent<Renderer>();
@@ -95,7 +94,7 @@ public class MinionDeath : MonoBehaviour
 		while(alpha > 0)
 		{
 			progress += Time.deltaTime;
-			alpha = 1 - Mathf.InverseLerp(0, fadeTime, progress);
+			alpha = 1 - Mathf.InverseLerp(0, duration, progress);
 			rend.material.SetColor("_Color", 
 				new Color(rend.material.color.r, rend.material.color.g, rend.material.color.b, alpha));
 			yield return null;

@@ -46,14 +46,9 @@ public class MouseInput : MonoBehaviour
 			}
 		}
 
-		Vector3 dir = Vector3.zero;
-		dir += CheckCameraScroll();
+		ScrollCamera(CheckCameraScroll());
 
-		ScrollCamera(dir);
-
-		Vector3 zDir = Vector3.zero;
-		zDir += CheckCameraZoom();
-		ZoomCamera(zDir);
+		ZoomCamera(CheckCameraZoom());
 
 		// The camera eases toward its target plus any shake offset, about a tenth of the gap per
 		// frame at 100 fps.

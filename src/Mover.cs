@@ -185,8 +185,8 @@ public class Mover : MonoBehaviour {
 				// trip do not carry over into the next loop.
 				if (rBody != null) {		// this works only with non kinematic rigidbodies, and should fix the problem of hopping platforms while looping these
 					transform.rotation = originalRotation;
-					GetComponent<Rigidbody>().velocity = Vector3.zero;
-					GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+					rBody.velocity = Vector3.zero;
+					rBody.angularVelocity = Vector3.zero;
 				}
 				// After snapping back, the beginning wait applies before the next trip.
 				moveWaiting.timer = Time.time + moveWaiting.waitTimeBeginning;
